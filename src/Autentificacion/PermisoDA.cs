@@ -3,7 +3,6 @@ using System.Data;
 using Dapper;
 
 using Core.Data.Connection;
-using Core.Data.Interfaces.Context.Autentificacion;
 
 using Core.Entities.Enums;
 

@@ -4,7 +4,6 @@ using System.Data.SqlTypes;
 using Dapper;
 
 using Core.Data.Connection;
-using Core.Data.Interfaces.Context.Autentificacion;
 
 using Core.Entities.Enums;
 

@@ -90,11 +90,18 @@ namespace Core.Data.Connection
         {
             this.Transaction.Commit();
             // This clears Transaction so Begin can be called again on the same open connection.
-            this.Dispose();
+            this.LiberarTransaccion();
         }
         public void Dispose()
         {
-            // This releases only the transaction; the connection stays open.
+            // This ends the session: its transaction, then its connection, which would otherwise stay
+            // open and hold one of the server's connections.
+            this.LiberarTransaccion();
+            this.Connection.Dispose();
+        }
+
+        private void LiberarTransaccion()
+        {
             if (this.Transaction != null)
                 this.Transaction.Dispose();
 
@@ -104,7 +111,7 @@ namespace Core.Data.Connection
         public void Rollback()
         {
             this.Transaction.Rollback();
-            this.Dispose();
+            this.LiberarTransaccion();
         }
     }
 }
