@@ -39,6 +39,8 @@ if [ ! -f "$SSL/server.crt" ]; then
     cp "$SSL/server.crt" "/usr/local/share/ca-certificates/$MYSQL_HOST.crt"
     update-ca-certificates > /dev/null
 fi
+# A server already running without TLS (started by its package, say) is stopped and started again with it.
+mariadb -N -e "SELECT @@have_ssl" 2> /dev/null | grep -qx YES || mariadb-admin shutdown 2> /dev/null || true
 if ! mariadb-admin ping > /dev/null 2>&1; then
     mkdir -p /run/mysqld && chown mysql:mysql /run/mysqld
     setsid mariadbd --user=mysql --bind-address=127.0.0.1 --ssl-cert="$SSL/server.crt" --ssl-key="$SSL/server.key" \
