@@ -1,6 +1,7 @@
 namespace Core.Tests
 {
     using System;
+    using System.Data.Common;
     using Core.Data.Context.Documentos;
     using Core.Entities.Model.Documentos;
     using Xunit;
@@ -45,7 +46,7 @@ namespace Core.Tests
         {
             var documento = NuevoDocumento("Sin contenido", null);
 
-            Assert.ThrowsAny<Exception>(() => documentos.Guardar(documento));
+            Assert.ThrowsAny<DbException>(() => documentos.Guardar(documento));
             Assert.NotNull(documento.Docu_Id);
             Assert.Null(documentos.ObtenerRegistroBD(new DocumentoBE { Docu_Id = documento.Docu_Id }));
         }
