@@ -40,10 +40,9 @@ CREATE TABLE "Parametro" (
     "Accion" text
 );
 
--- Docu_Etiqueta comes first: it is the column that the label list reads.
 CREATE TABLE "Documento" (
-    "Docu_Etiqueta" text,
     "Docu_Id" int GENERATED ALWAYS AS IDENTITY PRIMARY KEY,
+    "Docu_Etiqueta" text,
     "Docu_Nombre" text NOT NULL
 );
 

@@ -4,6 +4,7 @@ using Core.Entities.Model.Documentos;
 using Dapper;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 
 namespace Core.Data.Context.Documentos
 {
@@ -98,9 +99,8 @@ namespace Core.Data.Context.Documentos
 
             using (var uow = new UnitOfWork())
             {
-                // This calls the same procedure as SeleccionarBD, but Dapper maps only the first
-                // column of each row to a string.
-                Lista.AddRange(uow.Connection.Query<string>(Procedimientos["Seleccionar"], ParametrosBusqueda(Entidad), commandTimeout: 7200, commandType: CommandType.StoredProcedure));
+                // This calls the same procedure as SeleccionarBD and keeps the tag of each row.
+                Lista.AddRange(uow.Connection.Query<T>(Procedimientos["Seleccionar"], ParametrosBusqueda(Entidad), commandTimeout: 7200, commandType: CommandType.StoredProcedure).Select(e => e.Docu_Etiqueta));
             }
 
             return Lista;
