@@ -62,7 +62,7 @@ namespace Core.Data.Context.Autentificacion {
                     // Parsers are built once from the reader's columns and reused for every row,
                     // so each type maps the matching column names from the same flat row.
                     var pEntidad = DR.GetRowParser<T>();
-                    var pPermiso = DR.GetRowParser<ProgramaBE>();
+                    var pPrograma = DR.GetRowParser<ProgramaBE>();
                     var pCategoria = DR.GetRowParser<CategoriaBE>();
                     while (DR.Read()) {
                         // The parameter is reused as the per-row variable; the caller's filter
@@ -71,7 +71,7 @@ namespace Core.Data.Context.Autentificacion {
                         Entidad.ObjCategoriaBE = pCategoria(DR);
                         // The program hangs under the category, not directly under the permission,
                         // so callers reach it through ObjCategoriaBE.ObjProgramaBE.
-                        Entidad.ObjCategoriaBE.ObjProgramaBE = pPermiso(DR);
+                        Entidad.ObjCategoriaBE.ObjProgramaBE = pPrograma(DR);
                         ListaRespuesta.Add(Entidad);
                     }
                 }
