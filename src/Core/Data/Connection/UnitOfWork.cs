@@ -30,21 +30,21 @@ namespace Core.Data.Connection
             Id = Guid.NewGuid();
             // The settings file is read again on every construction, so edits to it apply to the
             // next session.
-            var jsonCompnay = File.ReadAllText(Model.Configuracion.AppCore.MyConfigurationFile);
-            ConnectionEnviroment connectionEnviroment = JsonConvert.DeserializeObject<ConnectionEnviroment>(jsonCompnay);
+            var jsonConfiguracion = File.ReadAllText(Model.Configuracion.AppCore.MyConfigurationFile);
+            ConnectionEnviroment connectionEnviroment = JsonConvert.DeserializeObject<ConnectionEnviroment>(jsonConfiguracion);
             if (connectionType == Enums.ConnectionType.SQLServer)
-                Connection = new SqlConnection(CandenaConexionSqlServer(connectionEnviroment));
+                Connection = new SqlConnection(CadenaConexionSqlServer(connectionEnviroment));
             else if (connectionType == Enums.ConnectionType.MySQL)
-                Connection = new MySqlConnection(CandenaConexionMysql(connectionEnviroment));
+                Connection = new MySqlConnection(CadenaConexionMysql(connectionEnviroment));
             else if (connectionType == Enums.ConnectionType.ExternalDatabase)
-                Connection = new SqlCeConnection(CandenaConexionSqlServerCe());
+                Connection = new SqlCeConnection(CadenaConexionSqlServerCe());
 
             // The connection is opened here, so callers get it ready to use and Begin can run at
             // once.
             Connection.Open();
         }
 
-        private string CandenaConexionSqlServer(ConnectionEnviroment connectionEnviroment)
+        private string CadenaConexionSqlServer(ConnectionEnviroment connectionEnviroment)
         {
             // The user name and password are stored encrypted in the settings file and are
             // decrypted only while this string is built.
@@ -60,7 +60,7 @@ namespace Core.Data.Connection
             return connectionString.ConnectionString;
         }
 
-        private string CandenaConexionMysql(ConnectionEnviroment connectionEnviroment)
+        private string CadenaConexionMysql(ConnectionEnviroment connectionEnviroment)
         {
             // Only the credentials come from the settings file; the server and database are fixed
             // here.
@@ -75,7 +75,7 @@ namespace Core.Data.Connection
 
             return connectionString.ConnectionString;
         }
-        private string CandenaConexionSqlServerCe()
+        private string CadenaConexionSqlServerCe()
         {
             return $"Data Source = {Model.Configuracion.AppCore.ExternalDB}\\dbFraccionamiento.sdf; Password=PLACEHOLDER_PASSWORD";
         }
