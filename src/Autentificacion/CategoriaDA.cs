@@ -52,7 +52,7 @@ namespace Core.Data.Context.Autentificacion
             Entidad.GetFiterFields().ForEach(e => Parametros.Add(e, Entidad[e]));
             // Every search is scoped to the current system. This is added after the filter fields,
             // so it replaces any filter field also named Sist_Id.
-            Parametros.Add("Sist_Id", (int)AppCore.Sistema);
+            Parametros.Add("Sist_Id", AppCore.Sistema);
             return Parametros;
         }
 

@@ -41,7 +41,7 @@ namespace Core.Data.Context.Autentificacion {
             // entity's indexer by name.
             FiterFields.ForEach(e => Parametros.Add(e, Entidad[e]));
             // Every search is limited to the current system, whatever the filter fields hold.
-            Parametros.Add("Sist_Id", (int)AppCore.Sistema);
+            Parametros.Add("Sist_Id", AppCore.Sistema);
 
             return Parametros;
         }

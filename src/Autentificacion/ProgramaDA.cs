@@ -39,7 +39,7 @@ namespace Core.Data.Context.Autentificacion {
             FiterFields.ForEach(e => Parametros.Add(e, Entidad[e]));
             // Searches are limited to the current system in addition to the entity's filter
             // fields.
-            Parametros.Add("Sist_Id", (int)AppCore.Sistema);
+            Parametros.Add("Sist_Id", AppCore.Sistema);
 
             return Parametros;
         }
@@ -78,7 +78,7 @@ namespace Core.Data.Context.Autentificacion {
                 SaveFields.ForEach(e => Parametros.Add(e.Key, Entidad[e.Key], direction: (ParameterDirection)e.Value));
                 // Unlike the permission save, the program save also passes the current system, so
                 // the procedure must accept Sist_Id.
-                Parametros.Add("Sist_Id", (int)AppCore.Sistema);
+                Parametros.Add("Sist_Id", AppCore.Sistema);
                 U.Connection.Execute(Procedimientos["Guardar"], Parametros, commandType: CommandType.StoredProcedure, commandTimeout: 7200);
                 // Output parameters are read after Execute and written back into the same entity
                 // that is returned.

@@ -38,7 +38,7 @@ namespace Core.Data.Context.Autentificacion {
             FiterFields.ForEach(e => Parametros.Add(e, Entidad[e]));
             // Searches are limited to the current system in addition to the entity's filter
             // fields.
-            Parametros.Add("Sist_Id", (int)AppCore.Sistema);
+            Parametros.Add("Sist_Id", AppCore.Sistema);
 
             return Parametros;
         }
