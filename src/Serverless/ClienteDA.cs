@@ -30,16 +30,14 @@ namespace Core.Data.Context.Serverless
         /// <returns>Registro del tipo de dat seleccionado.</returns>
         public T ObtenerRegistroBD(T Entidad)
         {
-            T Resultado = null;
             using (UnitOfWork oUnitOfWork = new UnitOfWork(ConnectionType.Reader))
             {
                 // The server clock comes back in Clie_FechaServidor on every row, so callers
                 // compare times against the database server instead of the local machine. Returns
                 // null when no row matches the id.
-                Resultado = oUnitOfWork.Connection.QueryFirstOrDefault<T>(
+                return oUnitOfWork.Connection.QueryFirstOrDefault<T>(
                    "SELECT *, CURRENT_TIMESTAMP AS Clie_FechaServidor FROM Cliente WHERE Clie_Id = @Clie_Id", ParametrosBusqueda(Entidad), commandTimeout: 7200, commandType: CommandType.Text);
             }
-            return Resultado;
         }
         #endregion Métodos de Conexión
     }
